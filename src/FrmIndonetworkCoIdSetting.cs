@@ -1,0 +1,265 @@
+using Sunny.UI;
+
+
+using System;
+using Sunny.UI;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Windows.Forms.VisualStyles;
+using Obsalin.Scrap.Common;
+using System.Collections.Generic;
+using System.Linq;
+using Sunny.UI.Win32;
+using System.Diagnostics;
+
+namespace Obsalin
+{
+    public partial class FrmIndonetworkCoIdSetting : UIEditForm
+    {
+        AppSession Session = null;
+
+        private bool SdhInit = false;
+
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+        private Sunny.UI.UITabControl Tab1;
+        private System.Windows.Forms.TabPage TabOptions;
+        private System.Windows.Forms.TabPage TabFilters;
+        private Sunny.UI.UITextBox FilterUrls;
+        private Sunny.UI.UILabel LblFilterUrls;
+        private Sunny.UI.UILabel LblSecond1;
+        private Sunny.UI.UITextBox IntervalListMin;
+        private Sunny.UI.UILabel LblIntervalList;
+        private Sunny.UI.UILabel uiLabel11;
+        private Sunny.UI.UITextBox IntervalListMax;
+        private Sunny.UI.UILabel uiLabel7;
+        private Sunny.UI.UITextBox IntervalNextPageMax;
+        private Sunny.UI.UILabel LblSecond2;
+        private Sunny.UI.UITextBox IntervalNextPageMin;
+        private Sunny.UI.UILabel LblIntervalNextPage;
+        private Sunny.UI.UILabel uiLabel1;
+        private Sunny.UI.UITextBox IntervalDetailMax;
+        private Sunny.UI.UILabel LblSecond3;
+        private Sunny.UI.UITextBox IntervalDetailMin;
+        private Sunny.UI.UILabel LblIntervalDetail;
+        private Sunny.UI.UISymbolButton BtnReset;
+        private Sunny.UI.UITextBox Password;
+        private Sunny.UI.UILabel LblPassword;
+        private Sunny.UI.UITextBox Username;
+        private Sunny.UI.UILabel LblUsername;
+        private Sunny.UI.UILabel LblLogin;
+        private Sunny.UI.UILabel LblInterval;
+        private Sunny.UI.UILabel LblOptions;
+        private Sunny.UI.UICheckBox IsSaveOnlyHasPhone;
+        private Sunny.UI.UILabel FilterPhoneInitialInfo;
+        private Sunny.UI.UITextBox FilterPhoneInitial;
+        private Sunny.UI.UILabel LblPhoneFormat;
+        private Sunny.UI.UILabel LblFilterPhoneInitial;
+        private Sunny.UI.UIComboBox PhoneFormat;
+
+        public FrmIndonetworkCoIdSetting(AppSession session)
+        {
+            InitializeComponent();
+
+            Session = session;
+
+            TabOptions.BackColor = this.BackColor;
+            TabFilters.BackColor = this.BackColor;
+
+            App.TranslateForms.Add(this);
+            TranslateForm();
+        }
+
+        private void PhoneFormat_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            Session.Cfg.PhoneFormat = PhoneFormat.Text;
+            if (SdhInit) SetFilterPhoneInitial();
+        }
+
+        private void FrmIndonetworkCoIdSetting_Load(object sender, EventArgs e)
+        {
+            SetCfg(Session.Cfg);
+            SdhInit = true;
+            SetFilterPhoneInitial();
+        }
+
+        private void BtnReset_Click(object sender, EventArgs e)
+        {
+            var cfg = new AppSettings();
+            SetCfg(cfg);
+        }
+
+        private void IsSaveOnlyHasPhone_CheckedChanged(object sender, EventArgs e)
+        {
+            Session.Cfg.IsSaveOnlyHasPhone = IsSaveOnlyHasPhone.Checked;
+        }
+
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+            int step = 0;
+            try
+            {
+                Session.Cfg.PhoneFormat = PhoneFormat.Text;
+                Session.Cfg.FilterPhoneInitial = FilterPhoneInitial.Text;
+
+                step = 2;
+                if(IntervalListMin.Text == "")
+                {
+                    IntervalListMin.Text = "3000";
+                }
+                if (IntervalListMax.Text == "")
+                {
+                    IntervalListMax.Text = "5000";
+                }
+
+                if (IntervalNextPageMin.Text == "")
+                {
+                    IntervalNextPageMin.Text = "1000";
+                }
+                if (IntervalNextPageMax.Text == "")
+                {
+                    IntervalNextPageMax.Text = "2000";
+                }
+
+                if (IntervalDetailMin.Text == "")
+                {
+                    IntervalDetailMin.Text = "2000";
+                }
+                if (IntervalDetailMax.Text == "")
+                {
+                    IntervalDetailMax.Text = "4000";
+                }
+
+                if (FilterUrls.Text.Right(1) == "@")
+                {
+                    FilterUrls.Text = FilterUrls.Text.Left(FilterUrls.Text.Length - 1);
+                }
+
+                step = 3;
+                Session.Cfg.Username = Username.Text;
+                Session.Cfg.Password = Password.Text.EncryptRSA("");
+                Session.Cfg.IsSaveOnlyHasPhone = IsSaveOnlyHasPhone.Checked;
+                Session.Cfg.IntervalListMin = Convert.ToInt32(IntervalListMin.Text);
+                Session.Cfg.IntervalListMax = Convert.ToInt32(IntervalListMax.Text);
+                Session.Cfg.IntervalNextPageMin = Convert.ToInt32(IntervalNextPageMin.Text);
+                Session.Cfg.IntervalNextPageMax = Convert.ToInt32(IntervalNextPageMax.Text);
+                Session.Cfg.IntervalDetailMin = Convert.ToInt32(IntervalDetailMin.Text);
+                Session.Cfg.IntervalDetailMax = Convert.ToInt32(IntervalDetailMax.Text);
+                Session.Cfg.FilterUrls = FilterUrls.Text;
+
+                Session.LastUpdate = DateTime.Now;
+            }
+            catch (Exception ex)
+            {
+                App.Debug($@"Fail save setting (id: {step}): {ex.Message}", "Save");
+            }
+        }
+
+        private void FilterPhoneInitial_TextChanged(object sender, EventArgs e)
+        {
+            if (SdhInit) SetFilterPhoneInitial();
+        }
+
+        // ===================================
+
+        public void SetCfg(AppSettings cfg)
+        {
+            Username.Text = cfg.Username;
+            Password.Text = "";
+            FilterPhoneInitial.Text = cfg.FilterPhoneInitial;
+            PhoneFormat.SelectedIndex = PhoneFormat.FindStringExact(cfg.PhoneFormat);
+
+            // password must be decrypt
+            if (!string.IsNullOrEmpty(cfg.Password))
+            {
+                Password.Text = cfg.Password.DecryptRSA("");
+            }
+
+            IsSaveOnlyHasPhone.Checked = cfg.IsSaveOnlyHasPhone;
+            IntervalListMin.Text = cfg.IntervalListMin.ToString();
+            IntervalListMax.Text = cfg.IntervalListMax.ToString();
+            IntervalNextPageMin.Text = cfg.IntervalNextPageMin.ToString();
+            IntervalNextPageMax.Text = cfg.IntervalNextPageMax.ToString();
+            IntervalDetailMin.Text = cfg.IntervalDetailMin.ToString();
+            IntervalDetailMax.Text = cfg.IntervalDetailMax.ToString();
+            FilterUrls.Text = cfg.FilterUrls;
+        }
+
+        public void TranslateForm()
+        {
+            var cfg = CT.Current;
+
+            this.Text = cfg.Options;
+            TabOptions.Text = cfg.Options;
+            TabFilters.Text = cfg.Filters;
+
+            LblLogin.Text = cfg.Login;
+            LblUsername.Text = cfg.Username;
+            LblPassword.Text = cfg.Password;
+
+            LblOptions.Text = cfg.Options;
+            IsSaveOnlyHasPhone.Text = cfg.IsSaveOnlyHasPhone;
+
+            LblInterval.Text = cfg.Interval;
+            LblIntervalList.Text = cfg.GetList;
+            LblIntervalNextPage.Text = cfg.NextPage;
+            LblIntervalDetail.Text = cfg.GetDetail;
+            LblSecond1.Text = cfg.Seconds;
+            LblSecond2.Text = cfg.Seconds;
+            LblSecond3.Text = cfg.Seconds;
+
+            LblFilterUrls.Text = cfg.FilterBlockedUrls;
+
+            BtnReset.Text = cfg.ResetDefault;
+        }
+
+        public void SetFilterPhoneInitial()
+        {
+            string result = "";
+
+            try
+            {
+                FilterPhoneInitial.Text = FilterPhoneInitial.Text.Replace("~", "");
+                Session.Cfg.FilterPhoneInitial = FilterPhoneInitial.Text;
+
+                if (!string.IsNullOrEmpty(PhoneFormat.Text) && !string.IsNullOrEmpty(FilterPhoneInitial.Text))
+                {
+                    var Format = PhoneFormat.Text;
+                    var right = Format.GetBetween("@", "@");
+
+                    if (!string.IsNullOrEmpty(FilterPhoneInitial.Text))
+                    {
+                        var list = FilterPhoneInitial.Text.Split(" ", StringSplitOptions.None);
+                        var rs = new List<string>();
+                        foreach (var data in list)
+                        {
+                            rs.Add(right + data + ";");
+                        }
+                        result = string.Join("\r\n", rs);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                App.Debug($@"Error: {ex.Message}", "");
+            }
+
+            FilterPhoneInitialInfo.Text = result + "\r\n-\r\n" + CT.Current.PhoneInitial;
+        }
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Obsalin
+{
+    public class OlxUser
+    {
+        public OlxUserData data
+        {
+            get; set;
+        }
+    }
+}
