@@ -9,7 +9,7 @@ using System.Windows.Forms.VisualStyles;
 using Obsalin.Scrap.Common;
 using System.Collections.Generic;
 using System.Linq;
-using Sunny.UI.Win32;
+using CT = Sunny.UI.BaseConfig<Obsalin.TranslationText>;
 using System.Diagnostics;
 
 namespace Obsalin
@@ -74,13 +74,13 @@ namespace Obsalin
 
         private void PhoneFormat_SelectedIndexChanged(object sender, EventArgs e)
         {
-            Session.Cfg.PhoneFormat = PhoneFormat.Text;
+            Session.Config.PhoneFormat = PhoneFormat.Text;
             if (SdhInit) SetFilterPhoneInitial();
         }
 
         private void FrmIndonetworkCoIdSetting_Load(object sender, EventArgs e)
         {
-            SetCfg(Session.Cfg);
+            SetCfg(Session.Config);
             SdhInit = true;
             SetFilterPhoneInitial();
         }
@@ -93,7 +93,7 @@ namespace Obsalin
 
         private void IsSaveOnlyHasPhone_CheckedChanged(object sender, EventArgs e)
         {
-            Session.Cfg.IsSaveOnlyHasPhone = IsSaveOnlyHasPhone.Checked;
+            Session.Config.IsSaveOnlyHasPhone = IsSaveOnlyHasPhone.Checked;
         }
 
         private void btnOK_Click(object sender, EventArgs e)
@@ -101,8 +101,8 @@ namespace Obsalin
             int step = 0;
             try
             {
-                Session.Cfg.PhoneFormat = PhoneFormat.Text;
-                Session.Cfg.FilterPhoneInitial = FilterPhoneInitial.Text;
+                Session.Config.PhoneFormat = PhoneFormat.Text;
+                Session.Config.FilterPhoneInitial = FilterPhoneInitial.Text;
 
                 step = 2;
                 if(IntervalListMin.Text == "")
@@ -138,16 +138,16 @@ namespace Obsalin
                 }
 
                 step = 3;
-                Session.Cfg.Username = Username.Text;
-                Session.Cfg.Password = Password.Text.EncryptRSA("");
-                Session.Cfg.IsSaveOnlyHasPhone = IsSaveOnlyHasPhone.Checked;
-                Session.Cfg.IntervalListMin = Convert.ToInt32(IntervalListMin.Text);
-                Session.Cfg.IntervalListMax = Convert.ToInt32(IntervalListMax.Text);
-                Session.Cfg.IntervalNextPageMin = Convert.ToInt32(IntervalNextPageMin.Text);
-                Session.Cfg.IntervalNextPageMax = Convert.ToInt32(IntervalNextPageMax.Text);
-                Session.Cfg.IntervalDetailMin = Convert.ToInt32(IntervalDetailMin.Text);
-                Session.Cfg.IntervalDetailMax = Convert.ToInt32(IntervalDetailMax.Text);
-                Session.Cfg.FilterUrls = FilterUrls.Text;
+                Session.Config.Username = Username.Text;
+                Session.Config.Password = Password.Text.EncryptRSA("");
+                Session.Config.IsSaveOnlyHasPhone = IsSaveOnlyHasPhone.Checked;
+                Session.Config.IntervalListMin = Convert.ToInt32(IntervalListMin.Text);
+                Session.Config.IntervalListMax = Convert.ToInt32(IntervalListMax.Text);
+                Session.Config.IntervalNextPageMin = Convert.ToInt32(IntervalNextPageMin.Text);
+                Session.Config.IntervalNextPageMax = Convert.ToInt32(IntervalNextPageMax.Text);
+                Session.Config.IntervalDetailMin = Convert.ToInt32(IntervalDetailMin.Text);
+                Session.Config.IntervalDetailMax = Convert.ToInt32(IntervalDetailMax.Text);
+                Session.Config.FilterUrls = FilterUrls.Text;
 
                 Session.LastUpdate = DateTime.Now;
             }
@@ -222,7 +222,7 @@ namespace Obsalin
             try
             {
                 FilterPhoneInitial.Text = FilterPhoneInitial.Text.Replace("~", "");
-                Session.Cfg.FilterPhoneInitial = FilterPhoneInitial.Text;
+                Session.Config.FilterPhoneInitial = FilterPhoneInitial.Text;
 
                 if (!string.IsNullOrEmpty(PhoneFormat.Text) && !string.IsNullOrEmpty(FilterPhoneInitial.Text))
                 {

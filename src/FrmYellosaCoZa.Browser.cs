@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 
-using Serenity;
-
 using Newtonsoft.Json;
 
 using Obsalin;
@@ -10,7 +8,7 @@ using Sunny.UI;
 
 using Microsoft.Web.WebView2.Core;
 
-using Z.ExtensionMethods;
+using Obsalin.Scrap.Common;
 using Mapster;
 
 namespace Obsalin
@@ -23,31 +21,35 @@ namespace Obsalin
 
             if (Session.LastProcess == Cfg.keyLastProcesStop)
             {
-                /* Form Action Properties */
-                Category.Enabled = false;
-
-                LimitResults.Enabled = false;            
-                SaveToList.Enabled = false;
-
-                BtnOtherOptions.Enabled = false;
-                BtnActions.Enabled = false;
-
-                Progres.Visible = true;
-
-                /* Process Action Properties */
-                BtnExportToExcel.Visible = false;
-
-                Session.IsProcessing = true;
-                Session.IsStopScroll = true;
-
-                BtnProses.Text = BaseConfig<TranslationText>.Current.Stop;
-                BtnProses.Enabled = true;
-
-                timerSaveSetting.Enabled = true;
-                timerSaveToDb.Enabled = true;
-
+                LockUiForRun();
                 GetDetail();
             }
+        }
+
+        private void LockUiForRun()
+        {
+            /* Form Action Properties */
+            Category.Enabled = false;
+
+            LimitResults.Enabled = false;            
+            SaveToList.Enabled = false;
+
+            BtnOtherOptions.Enabled = false;
+            BtnActions.Enabled = false;
+
+            Progres.Visible = true;
+
+            /* Process Action Properties */
+            BtnExportToExcel.Visible = false;
+
+            Session.IsProcessing = true;
+            Session.IsStopScroll = true;
+
+            BtnProses.Text = BaseConfig<TranslationText>.Current.Stop;
+            BtnProses.Enabled = true;
+
+            timerSaveSetting.Enabled = true;
+            timerSaveToDb.Enabled = true;
         }
 
         private void ResetUiAfterRun()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using Obsalin.Scrap.Common;
 
 namespace Obsalin
 {
@@ -154,7 +155,7 @@ namespace Obsalin
             LblOptions.Text = fr.Options;
             IsSaveOnlyHasPhone.Text = fr.IsSaveOnlyHasPhone;
             LblInterval.Text = fr.Interval;
-            LblIntervalList.Text = fr.GetDetail;
+            LblIntervalList.Text = fr.GetList;
             LblIntervalNextPage.Text = fr.NextPage;
             LblIntervalDetail.Text = fr.GetDetail;
             LblSecond1.Text = fr.Seconds;

@@ -1,4 +1,6 @@
 using Newtonsoft.Json;
+using IndonetworkUserImages = Obsalin.OlxUserImages;
+using IndonetworkShowroomAddress = Obsalin.OlxShowroomAddress;
 
 namespace Obsalin
 {
