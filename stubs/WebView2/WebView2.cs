@@ -19,7 +19,7 @@ using Newtonsoft.Json;
 
 namespace Microsoft.Web.WebView2.Core
 {
-    public enum CoreWebView2WebResourceContext { All, Document }
+    public enum CoreWebView2WebResourceContext { All }
 
     public class CoreWebView2Environment
     {
