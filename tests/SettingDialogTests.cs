@@ -13,7 +13,7 @@ namespace Obsalin.Tests
             return Ui.Show((Form)Activator.CreateInstance(form, session));
         }
 
-        private static void Type(Form form, string field, string text)
+        private static void Enter(Form form, string field, string text)
         {
             Ui.Get<TextBox>(form, field).Text = text;
         }
@@ -29,9 +29,9 @@ namespace Obsalin.Tests
                 Assert.Equal("ann", Ui.Get<TextBox>(form, "Username").Text);
                 Assert.Equal("9", Ui.Get<TextBox>(form, "IntervalDetailMax").Text);
                 Assert.Equal("Get list", Ui.Get<Label>(form, "LblIntervalList").Text);
-                Type(form, "Password", "s3cret");
-                Type(form, "IntervalListMin", listMin);
-                Type(form, "FilterUrls", filterUrls);
+                Enter(form, "Password", "s3cret");
+                Enter(form, "IntervalListMin", listMin);
+                Enter(form, "FilterUrls", filterUrls);
                 Ui.Get<CheckBox>(form, "IsSaveOnlyHasPhone").Checked = true;
                 Ui.Click(form, "btnOK");
             }
@@ -55,7 +55,7 @@ namespace Obsalin.Tests
             using (var form = Open(dialog, session))
             {
                 Ui.Get<ComboBox>(form, "PhoneFormat").SelectedItem = format;
-                Type(form, "FilterPhoneInitial", initials);
+                Enter(form, "FilterPhoneInitial", initials);
                 Assert.StartsWith(preview, Ui.Get<Label>(form, "FilterPhoneInitialInfo").Text);
                 Assert.Equal(format, session.Config.PhoneFormat);
 
@@ -79,7 +79,7 @@ namespace Obsalin.Tests
             {
                 using (var form = Open(dialog, session))
                 {
-                    Type(form, "IntervalDetailMin", "x");
+                    Enter(form, "IntervalDetailMin", "x");
                     Ui.Click(form, "btnOK");
                 }
             }
