@@ -107,34 +107,38 @@ namespace Obsalin
                 step = 2;
                 if(IntervalListMin.Text == "")
                 {
-                    IntervalListMin.Text = "3000";
+                    IntervalListMin.Text = "3";
                 }
                 if (IntervalListMax.Text == "")
                 {
-                    IntervalListMax.Text = "5000";
+                    IntervalListMax.Text = "5";
                 }
 
                 if (IntervalNextPageMin.Text == "")
                 {
-                    IntervalNextPageMin.Text = "1000";
+                    IntervalNextPageMin.Text = "1";
                 }
                 if (IntervalNextPageMax.Text == "")
                 {
-                    IntervalNextPageMax.Text = "2000";
+                    IntervalNextPageMax.Text = "2";
                 }
 
                 if (IntervalDetailMin.Text == "")
                 {
-                    IntervalDetailMin.Text = "2000";
+                    IntervalDetailMin.Text = "2";
                 }
                 if (IntervalDetailMax.Text == "")
                 {
-                    IntervalDetailMax.Text = "4000";
+                    IntervalDetailMax.Text = "4";
                 }
 
                 if (FilterUrls.Text.Right(1) == "@")
                 {
                     FilterUrls.Text = FilterUrls.Text.Left(FilterUrls.Text.Length - 1);
+                }
+                foreach (var box in new[] { IntervalListMin, IntervalListMax, IntervalNextPageMin, IntervalNextPageMax, IntervalDetailMin, IntervalDetailMax })
+                {
+                    Convert.ToInt32(box.Text);
                 }
 
                 step = 3;
@@ -149,11 +153,13 @@ namespace Obsalin
                 Session.Config.IntervalDetailMax = Convert.ToInt32(IntervalDetailMax.Text);
                 Session.Config.FilterUrls = FilterUrls.Text;
 
-                Session.LastUpdate = DateTime.Now;
+                Session.LastUpdate = DateTime.UtcNow;
             }
             catch (Exception ex)
             {
                 App.Debug($@"Fail save setting (id: {step}): {ex.Message}", "Save");
+                MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                DialogResult = DialogResult.None;
             }
         }
 

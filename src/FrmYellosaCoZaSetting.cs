@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Windows.Forms;
 using Obsalin.Scrap.Common;
 
 namespace Obsalin
@@ -99,6 +100,7 @@ namespace Obsalin
                 if (IntervalDetailMax.Text == "1") IntervalDetailMax.Text = "5";
 
                 if (StringHelper.Right(FilterUrls.Text, 1) == ")") FilterUrls.Text = StringHelper.Left(FilterUrls.Text, FilterUrls.Text.Length - 1);
+                foreach (var box in new[] { IntervalListMin, IntervalListMax, IntervalNextPageMin, IntervalNextPageMax, IntervalDetailMin, IntervalDetailMax }) Convert.ToInt32(box.Text);
 
                 i = 3;
                 Session.Config.Username = Username.Text;
@@ -113,11 +115,13 @@ namespace Obsalin
                 Session.Config.IntervalDetailMax = Convert.ToInt32(IntervalDetailMax.Text);
                 Session.Config.FilterUrls = FilterUrls.Text;
 
-                Session.LastUpdate = DateTime.Now;
+                Session.LastUpdate = DateTime.UtcNow;
             }
             catch (Exception ex)
             {
                 App.Debug(string.Format("<frmSetting> <btnOK_Click> [{0}] {1}", i, ex.Message), "");
+                MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                DialogResult = DialogResult.None;
             }
         }
 
@@ -192,7 +196,7 @@ namespace Obsalin
                 App.Debug("" + ex.Message, "");
             }
 
-            FilterPhoneInitialInfo.Text = formatInitialToAdd + " or " + Sunny.UI.BaseConfig<TranslationText>.Current.PhoneInitial;
+            FilterPhoneInitialInfo.Text = (formatInitialToAdd == "" ? "" : formatInitialToAdd + " or ") + Sunny.UI.BaseConfig<TranslationText>.Current.PhoneInitial;
         }
 
         protected override void Dispose(bool disposing)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 using Xunit;
@@ -20,7 +21,7 @@ namespace Obsalin.Tests
 
         [Theory]
         [InlineData(typeof(FrmYellosaCoZaSetting), "10", 30, "*ads*\n*track*)")]
-        [InlineData(typeof(FrmIndonetworkCoIdSetting), "", 3000, "*ads*\n*track*@")]
+        [InlineData(typeof(FrmIndonetworkCoIdSetting), "", 3, "*ads*\n*track*@")]
         public void Ok_saves_the_fields_by_the_forms_rules_and_the_next_load_shows_them(Type dialog, string listMin, int savedListMin, string filterUrls)
         {
             var session = new AppSession("test", "Test", new AppSettings { Username = "ann", IntervalDetailMax = 9 });
@@ -69,18 +70,36 @@ namespace Obsalin.Tests
         [Theory]
         [InlineData(typeof(FrmYellosaCoZaSetting))]
         [InlineData(typeof(FrmIndonetworkCoIdSetting))]
-        public void A_bad_number_is_logged_through_App_Debug(Type dialog)
+        public void A_bad_number_is_told_and_keeps_the_dialog_open_with_nothing_saved(Type dialog)
         {
             var session = new AppSession("test", "Test", new AppSettings());
             var console = Console.Out;
             var log = new StringWriter();
             Console.SetOut(log);
+            string told = null;
             try
             {
                 using (var form = Open(dialog, session))
+                using (var closer = new Timer { Interval = 100, Enabled = true })
                 {
+                    closer.Tick += (s, e) =>
+                    {
+                        foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList())
+                        {
+                            told = box.Text;
+                            box.Close();
+                        }
+                    };
+                    Enter(form, "Username", "ann");
                     Enter(form, "IntervalDetailMin", "x");
                     Ui.Click(form, "btnOK");
+                    Assert.Equal(form.Text, told);
+                    Assert.Equal(DialogResult.None, form.DialogResult);
+                    Assert.Equal("", session.Config.Username);
+
+                    Enter(form, "IntervalDetailMin", "2");
+                    Ui.Click(form, "btnOK");
+                    Assert.Equal(DialogResult.OK, form.DialogResult);
                 }
             }
             finally
@@ -89,7 +108,8 @@ namespace Obsalin.Tests
             }
             var expected = Assert.Throws<FormatException>(() => Convert.ToInt32("x")).Message;
             Assert.Contains(expected, log.ToString());
-            Assert.Equal(1, session.Config.IntervalDetailMin);
+            Assert.Equal("ann", session.Config.Username);
+            Assert.Equal(2, session.Config.IntervalDetailMin);
         }
 
         [Fact]
