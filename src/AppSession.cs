@@ -1,72 +1,103 @@
+using Obsalin.Shared;
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography;
-using Serenity.Services;
+using System.Diagnostics;
 
 namespace Obsalin
 {
     public class AppSession
     {
-        #region Properties/s
-        public string Code { get; set; }
-        public string Name { get; set; }
-        public string LastProcess { get; set; }
-        public string SearchKeyword { get; set; }
-        public string Category { get; set; }
-        public int TargetLimit { get; set; }
-        public bool IsDebug { get; set; }
-        public bool IsLoadImage { get; set; }
-        public int Page { get; set; }
-        public int ScrollKe { get; set; }
-        public bool IsProcessing { get; set; }
-        public bool IsStopScroll { get; set; }
-        public AppSettings Cfg { get; set; }
-        public List<LeadTarget> Targets { get; set; }
-        public List<Lead> Results { get; set; }
-        public List<Log> Logs { get; set; }
-        public List<string> ListIds { get; set; }
-        public List<string> ListIdsStr { get; set; }
-        public int JmlInsert { get; set; }
-        public int JmlUpdate { get; set; }
-        public int JmlIgnored { get; set; }
-        public DateTime LastUpdate { get; set; }
-        #endregion
-
-        #region Constructor/s
+        /// <summary>
+        /// Backing fields are hidden in the debugger so that only the matching properties are
+        /// shown.
+        /// </summary>
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string _code;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string _name;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string _lastProcess;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string _searchKeyword;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string _category;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int _targetLimit;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool _isDebug;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool _isLoadImage;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int _page;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int _scrollKe;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool _isProcessing;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool _isStopScroll;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private AppSettings _config;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private List<LeadTarget> _targets;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private List<Lead> _results;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private List<Log> _logs;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private List<string> _listIds;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private List<string> _listIdsStr;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int _jmlInsert;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int _jmlUpdate;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int _jmlIgnored;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private DateTime _lastUpdate;
+        public string Code { get => _code; set => _code = value; }
+        public string Name { get => _name; set => _name = value; }
+        public string LastProcess { get => _lastProcess; set => _lastProcess = value; }
+        public string SearchKeyword { get => _searchKeyword; set => _searchKeyword = value; }
+        public string Category { get => _category; set => _category = value; }
+        public int TargetLimit { get => _targetLimit; set => _targetLimit = value; }
+        public bool IsDebug { get => _isDebug; set => _isDebug = value; }
+        public bool IsLoadImage { get => _isLoadImage; set => _isLoadImage = value; }
+        public int Page { get => _page; set => _page = value; }
+        public int ScrollKe { get => _scrollKe; set => _scrollKe = value; }
+        public bool IsProcessing { get => _isProcessing; set => _isProcessing = value; }
+        public bool IsStopScroll { get => _isStopScroll; set => _isStopScroll = value; }
+        public AppSettings Config { get => _config; set => _config = value; }
+        public List<LeadTarget> Targets { get => _targets; set => _targets = value; }
+        public List<Lead> Results { get => _results; set => _results = value; }
+        public List<Log> Logs { get => _logs; set => _logs = value; }
+        public List<string> ListIds { get => _listIds; set => _listIds = value; }
+        public List<string> ListIdsStr { get => _listIdsStr; set => _listIdsStr = value; }
+        public int JmlInsert { get => _jmlInsert; set => _jmlInsert = value; }
+        public int JmlUpdate { get => _jmlUpdate; set => _jmlUpdate = value; }
+        public int JmlIgnored { get => _jmlIgnored; set => _jmlIgnored = value; }
+        public DateTime LastUpdate { get => _lastUpdate; set => _lastUpdate = value; }
         public AppSession(string code, string name, AppSettings cfg)
         {
             Code = code;
             Name = name;
             LastProcess = "";
             SearchKeyword = "";
-            Category = "IT_Software_and_support/Software_Development_1";
-            TargetLimit = 6;
+            Category = "";
+            // Default result limit used until the caller sets one.
+            TargetLimit = 10;
             IsDebug = false;
             IsLoadImage = false;
+            // Page and ScrollKe start at 1, so code that resets them for a new run should go back
+            // to 1, not 0.
             Page = 1;
             ScrollKe = 1;
             IsProcessing = false;
             IsStopScroll = false;
-            Cfg = cfg;
+            // Kept as passed in, with no null check.
+            Config = cfg;
+            // Every list starts empty rather than null, so callers can add or count without a null
+            // check unless a setter later assigns null.
             Targets = new List<LeadTarget>();
             Results = new List<Lead>();
             Logs = new List<Log>();
-            ListIds= new List<string>();
-            ListIdsStr= new List<string>();
+            ListIds = new List<string>();
+            ListIdsStr = new List<string>();
             JmlInsert = 0;
             JmlUpdate = 0;
             JmlIgnored = 0;
+            // Stamped in UTC. Compare it against DateTime.UtcNow, not local time, or the gap will
+            // be off by the machine's UTC offset.
             LastUpdate = DateTime.UtcNow;
         }
-        #endregion
-
-        #region Method/s
+        /// <summary>
+        /// Stores the caller's list objects themselves, not copies, so later changes the caller
+        /// makes to them show up here. A null argument is stored as given. LastUpdate is refreshed
+        /// on every call.
+        /// </summary>
         public void SetData(List<Lead> results, List<Log> logs)
         {
             Results = results;
             Logs = logs;
             LastUpdate = DateTime.UtcNow;
         }
-        #endregion
     }
 }
