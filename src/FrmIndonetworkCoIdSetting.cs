@@ -1,6 +1,3 @@
-using Sunny.UI;
-
-
 using System;
 using Sunny.UI;
 using System.ComponentModel;
@@ -9,7 +6,6 @@ using System.Windows.Forms.VisualStyles;
 using Obsalin.Scrap.Common;
 using System.Collections.Generic;
 using System.Linq;
-using CT = Sunny.UI.BaseConfig<Obsalin.TranslationText>;
 using System.Diagnostics;
 
 namespace Obsalin
@@ -195,30 +191,30 @@ namespace Obsalin
 
         public void TranslateForm()
         {
-            var cfg = CT.Current;
+            var tr = BaseConfig<TranslationText>.Current;
 
-            this.Text = cfg.Options;
-            TabOptions.Text = cfg.Options;
-            TabFilters.Text = cfg.Filters;
+            this.Text = tr.Options;
+            TabOptions.Text = tr.Options;
+            TabFilters.Text = tr.Filters;
 
-            LblLogin.Text = cfg.Login;
-            LblUsername.Text = cfg.Username;
-            LblPassword.Text = cfg.Password;
+            LblLogin.Text = tr.Login;
+            LblUsername.Text = tr.Username;
+            LblPassword.Text = tr.Password;
 
-            LblOptions.Text = cfg.Options;
-            IsSaveOnlyHasPhone.Text = cfg.IsSaveOnlyHasPhone;
+            LblOptions.Text = tr.Options;
+            IsSaveOnlyHasPhone.Text = tr.IsSaveOnlyHasPhone;
 
-            LblInterval.Text = cfg.Interval;
-            LblIntervalList.Text = cfg.GetList;
-            LblIntervalNextPage.Text = cfg.NextPage;
-            LblIntervalDetail.Text = cfg.GetDetail;
-            LblSecond1.Text = cfg.Seconds;
-            LblSecond2.Text = cfg.Seconds;
-            LblSecond3.Text = cfg.Seconds;
+            LblInterval.Text = tr.Interval;
+            LblIntervalList.Text = tr.GetList;
+            LblIntervalNextPage.Text = tr.NextPage;
+            LblIntervalDetail.Text = tr.GetDetail;
+            LblSecond1.Text = tr.Seconds;
+            LblSecond2.Text = tr.Seconds;
+            LblSecond3.Text = tr.Seconds;
 
-            LblFilterUrls.Text = cfg.FilterBlockedUrls;
+            LblFilterUrls.Text = tr.FilterBlockedUrls;
 
-            BtnReset.Text = cfg.ResetDefault;
+            BtnReset.Text = tr.ResetDefault;
         }
 
         public void SetFilterPhoneInitial()
@@ -252,7 +248,7 @@ namespace Obsalin
                 App.Debug($@"Error: {ex.Message}", "");
             }
 
-            FilterPhoneInitialInfo.Text = result + "\r\n-\r\n" + CT.Current.PhoneInitial;
+            FilterPhoneInitialInfo.Text = result + "\r\n-\r\n" + BaseConfig<TranslationText>.Current.PhoneInitial;
         }
 
         /// <summary>

@@ -149,24 +149,24 @@ namespace Obsalin
 
         public void TranslateForm()
         {
-            var fr = Sunny.UI.BaseConfig<TranslationText>.Current;
-            Text = fr.Options;
-            TabOptions.Text = fr.Options;
-            TabFilters.Text = fr.Filters;
-            LblLogin.Text = fr.Login;
-            LblUsername.Text = fr.Username;
-            LblPassword.Text = fr.Password;
-            LblOptions.Text = fr.Options;
-            IsSaveOnlyHasPhone.Text = fr.IsSaveOnlyHasPhone;
-            LblInterval.Text = fr.Interval;
-            LblIntervalList.Text = fr.GetList;
-            LblIntervalNextPage.Text = fr.NextPage;
-            LblIntervalDetail.Text = fr.GetDetail;
-            LblSecond1.Text = fr.Seconds;
-            LblSecond2.Text = fr.Seconds;
-            LblSecond3.Text = fr.Seconds;
-            LblFilterUrls.Text = fr.FilterBlockedUrls;
-            BtnReset.Text = fr.ResetDefault;
+            var tr = Sunny.UI.BaseConfig<TranslationText>.Current;
+            Text = tr.Options;
+            TabOptions.Text = tr.Options;
+            TabFilters.Text = tr.Filters;
+            LblLogin.Text = tr.Login;
+            LblUsername.Text = tr.Username;
+            LblPassword.Text = tr.Password;
+            LblOptions.Text = tr.Options;
+            IsSaveOnlyHasPhone.Text = tr.IsSaveOnlyHasPhone;
+            LblInterval.Text = tr.Interval;
+            LblIntervalList.Text = tr.GetList;
+            LblIntervalNextPage.Text = tr.NextPage;
+            LblIntervalDetail.Text = tr.GetDetail;
+            LblSecond1.Text = tr.Seconds;
+            LblSecond2.Text = tr.Seconds;
+            LblSecond3.Text = tr.Seconds;
+            LblFilterUrls.Text = tr.FilterBlockedUrls;
+            BtnReset.Text = tr.ResetDefault;
         }
 
         public void SetFilterPhoneInitial()
