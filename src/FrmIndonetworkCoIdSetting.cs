@@ -83,8 +83,7 @@ namespace Obsalin
 
         private void BtnReset_Click(object sender, EventArgs e)
         {
-            var cfg = new AppSettings();
-            SetCfg(cfg);
+            SetCfg(new AppSettings());
         }
 
         private void IsSaveOnlyHasPhone_CheckedChanged(object sender, EventArgs e)
@@ -228,18 +227,17 @@ namespace Obsalin
 
                 if (!string.IsNullOrEmpty(PhoneFormat.Text) && !string.IsNullOrEmpty(FilterPhoneInitial.Text))
                 {
-                    var Format = PhoneFormat.Text;
-                    var right = Format.GetBetween("@", "@");
+                    var formatInitial = PhoneFormat.Text.GetBetween("@", "@");
 
                     if (!string.IsNullOrEmpty(FilterPhoneInitial.Text))
                     {
-                        var list = FilterPhoneInitial.Text.Split(" ", StringSplitOptions.None);
-                        var rs = new List<string>();
-                        foreach (var data in list)
+                        var initials = FilterPhoneInitial.Text.Split(" ", StringSplitOptions.None);
+                        var lines = new List<string>();
+                        foreach (var initial in initials)
                         {
-                            rs.Add(right + data + ";");
+                            lines.Add(formatInitial + initial + ";");
                         }
-                        result = string.Join("\r\n", rs);
+                        result = string.Join("\r\n", lines);
                     }
                 }
             }

@@ -75,8 +75,7 @@ namespace Obsalin
 
         private void BtnReset_Click(object sender, EventArgs e)
         {
-            var newCfg = new AppSettings();
-            SetCfg(newCfg);
+            SetCfg(new AppSettings());
         }
 
         private void IsSaveOnlyHasPhone_CheckedChanged(object sender, EventArgs e)
@@ -86,13 +85,13 @@ namespace Obsalin
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            int i = 0;
+            int step = 0;
             try
             {
                 Session.Config.PhoneFormat = PhoneFormat.Text;
                 Session.Config.FilterPhoneInitial = FilterPhoneInitial.Text;
 
-                i = 2; if (IntervalListMin.Text == "10") IntervalListMin.Text = "30";
+                step = 2; if (IntervalListMin.Text == "10") IntervalListMin.Text = "30";
                 if (IntervalListMax.Text == "20") IntervalListMax.Text = "50";
                 if (IntervalNextPageMin.Text == "10") IntervalNextPageMin.Text = "30";
                 if (IntervalNextPageMax.Text == "20") IntervalNextPageMax.Text = "50";
@@ -102,7 +101,7 @@ namespace Obsalin
                 if (StringHelper.Right(FilterUrls.Text, 1) == ")") FilterUrls.Text = StringHelper.Left(FilterUrls.Text, FilterUrls.Text.Length - 1);
                 foreach (var box in new[] { IntervalListMin, IntervalListMax, IntervalNextPageMin, IntervalNextPageMax, IntervalDetailMin, IntervalDetailMax }) Convert.ToInt32(box.Text);
 
-                i = 3;
+                step = 3;
                 Session.Config.Username = Username.Text;
                 Session.Config.Password = Password.Text.EncryptRSA("RSA_KEY_PLACEHOLDER");
                 Session.Config.IsSaveOnlyHasPhone = IsSaveOnlyHasPhone.Checked;
@@ -119,7 +118,7 @@ namespace Obsalin
             }
             catch (Exception ex)
             {
-                App.Debug(string.Format("<frmSetting> <btnOK_Click> [{0}] {1}", i, ex.Message), "");
+                App.Debug(string.Format("<frmSetting> <btnOK_Click> [{0}] {1}", step, ex.Message), "");
                 MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 DialogResult = DialogResult.None;
             }
@@ -193,7 +192,7 @@ namespace Obsalin
             }
             catch (Exception ex)
             {
-                App.Debug("" + ex.Message, "");
+                App.Debug(ex.Message, "");
             }
 
             FilterPhoneInitialInfo.Text = (formatInitialToAdd == "" ? "" : formatInitialToAdd + " or ") + Sunny.UI.BaseConfig<TranslationText>.Current.PhoneInitial;
